@@ -199,7 +199,7 @@ namespace PDFFilter
                 {
                     break;
                 }
-                CollectMeta(inputFolder + @"\" + Path.GetFileName(s), creator);
+                CollectMeta(inputFolder + Path.DirectorySeparatorChar + Path.GetFileName(s), creator);
             }
         }
         private void CollectFiles(string inputFolder, string outputFolder, string protFolder)
@@ -210,9 +210,9 @@ namespace PDFFilter
                 string pf = "";
                 if (protFolder.Length > 0)
                 {
-                    pf = protFolder + @"\" + Path.GetFileName(s);
+                    pf = protFolder + Path.DirectorySeparatorChar + Path.GetFileName(s);
                 }
-                files.Add(new Trio(inputFolder + @"\" + Path.GetFileName(s), outputFolder + @"\" + Path.GetFileName(s), pf));
+                files.Add(new Trio(inputFolder + Path.DirectorySeparatorChar + Path.GetFileName(s), outputFolder + Path.DirectorySeparatorChar + Path.GetFileName(s), pf));
                 Application.DoEvents();
                 if (!inWork)
                 {
@@ -225,9 +225,9 @@ namespace PDFFilter
                 string pf = "";
                 if (protFolder.Length > 0)
                 {
-                    pf = protFolder + @"\" + Path.GetFileName(s);
+                    pf = protFolder + Path.DirectorySeparatorChar + Path.GetFileName(s);
                 }
-                CollectFiles(inputFolder + @"\" + Path.GetFileName(s), outputFolder + @"\" + Path.GetFileName(s), pf);
+                CollectFiles(inputFolder + Path.DirectorySeparatorChar + Path.GetFileName(s), outputFolder + Path.DirectorySeparatorChar + Path.GetFileName(s), pf);
             }
         }
         private void bw_DoMeta(object sender, DoWorkEventArgs e)
@@ -412,7 +412,7 @@ namespace PDFFilter
                             {
                                 for (int g2 = 1; g2 < 1000; g2++)
                                 {
-                                    s = Path.GetDirectoryName(o) + @"\" + Path.GetFileNameWithoutExtension(o) + g2.ToString("000") + Path.GetExtension(o);
+                                    s = Path.GetDirectoryName(o) + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(o) + g2.ToString("000") + Path.GetExtension(o);
                                     if (!File.Exists(s))
                                     {
                                         o = s; break;
