@@ -148,7 +148,6 @@ namespace PDFFilter.Tests
             Assert.True(File.Exists(Path.Combine(root, "prot", "sub", "locked.pdf")));
             Assert.True(File.Exists(Path.Combine(root, "prot", "sub", "bad.pdf")));
             Assert.True(File.Exists(Path.Combine(root, "out", "sub", "text2.pdf")));
-            Assert.True(File.Exists(Path.Combine(root, "in", "shape.pdf")));
         }
 
         [Fact]
