@@ -97,10 +97,10 @@ namespace PDFFunctionsITXTSharp
         {
             if (multi_values == null) return "";
 
-            return multi_values.ToString();
+            return System.Text.Encoding.ASCII.GetString(multi_values).TrimEnd('\0');
         }
 
-        //nie działa może się przydać na przyszłość
+        //zapisuje współczynnik newVal/1 do multi_values, może się przydać na przyszłość
         public bool ModifyMultiValueRational(byte[] flags, int newVal)
         {
             if (multi_values == null) return false;
@@ -124,27 +124,27 @@ namespace PDFFunctionsITXTSharp
 
             if (flags[0] == 'I')
             {
-                multi_values[1] = val_numer_B3;
-                multi_values[2] = val_numer_B2;
-                multi_values[3] = val_numer_B1;
-                multi_values[4] = val_numer_B0;
+                multi_values[0] = val_numer_B3;
+                multi_values[1] = val_numer_B2;
+                multi_values[2] = val_numer_B1;
+                multi_values[3] = val_numer_B0;
 
-                multi_values[5] = val_mul_B3;
-                multi_values[6] = val_mul_B2;
-                multi_values[7] = val_mul_B1;
-                multi_values[8] = val_mul_B0;
+                multi_values[4] = val_mul_B3;
+                multi_values[5] = val_mul_B2;
+                multi_values[6] = val_mul_B1;
+                multi_values[7] = val_mul_B0;
             }
             else if (flags[0] == 'M')
             {
-                multi_values[1] = val_numer_B0;
-                multi_values[2] = val_numer_B1;
-                multi_values[3] = val_numer_B2;
-                multi_values[4] = val_numer_B3;
+                multi_values[0] = val_numer_B0;
+                multi_values[1] = val_numer_B1;
+                multi_values[2] = val_numer_B2;
+                multi_values[3] = val_numer_B3;
 
-                multi_values[5] = val_mul_B0;
-                multi_values[6] = val_mul_B1;
-                multi_values[7] = val_mul_B2;
-                multi_values[8] = val_mul_B3;
+                multi_values[4] = val_mul_B0;
+                multi_values[5] = val_mul_B1;
+                multi_values[6] = val_mul_B2;
+                multi_values[7] = val_mul_B3;
             }
 
             return true;

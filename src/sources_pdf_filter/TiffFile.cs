@@ -340,7 +340,7 @@ namespace PDFFunctionsITXTSharp
             {
                 if (count == 1)
                 {
-                    val = (Byte)val2;
+                    val = (Byte)(flags[0] == (byte)'M' ? val2 >> 24 : val2);
                     isOffset = false;
                 }
                 else
@@ -358,7 +358,7 @@ namespace PDFFunctionsITXTSharp
             {
                 if (count == 1)
                 {
-                    val = (UInt16)val2;
+                    val = (UInt16)(flags[0] == (byte)'M' ? val2 >> 16 : val2);
                     isOffset = false;
                 }
                 else
@@ -384,7 +384,7 @@ namespace PDFFunctionsITXTSharp
             {
                 if (count == 1)
                 {
-                    val = (Char)val2;
+                    val = (Char)(flags[0] == (byte)'M' ? val2 >> 24 : val2);
                     isOffset = false;
                 }
                 else
@@ -397,7 +397,7 @@ namespace PDFFunctionsITXTSharp
             {
                 if (count == 1)
                 {
-                    val = (Int16)val2;
+                    val = (Int16)(flags[0] == (byte)'M' ? val2 >> 16 : val2);
                     isOffset = false;
                 }
                 else

@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Text;
 using PDFFunctionsITXTSharp;
 using Xunit;
 
@@ -22,13 +25,29 @@ namespace PDFFilter.Tests
         }
 
         [Fact]
-        public void OpenCountsThePagesOfATiff()
+        public void OpenReadsThePagesOfATiffInEitherByteOrder()
         {
-            string path = Path.Combine(Samples.NewFolder(), "two.tif");
-            Samples.Tiff(path, 2);
-            using (PdfInfo pi = PdfInfo.Open(path))
+            foreach (bool bigEndian in new[] { false, true })
             {
-                Assert.Equal(2, pi.PageCount);
+                string path = Path.Combine(Samples.NewFolder(), "two.tif");
+                Samples.Tiff(path, 2, bigEndian);
+                using (PdfInfo pi = PdfInfo.Open(path))
+                {
+                    Assert.Equal(2, pi.PageCount);
+                }
+                using (TiffFile tiff = new TiffFile())
+                {
+                    Assert.True(tiff.Open(path));
+                    TiffPage page = ((List<TiffPage>)typeof(TiffFile).GetField("pages", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tiff))[1];
+                    Assert.Equal(new byte[] { 0xAB }, page.strips[0]);
+                    Assert.Equal("Sample", page.Entry(0x10E).GetString());
+                }
+                byte[] flags = Encoding.ASCII.GetBytes(bigEndian ? "MM" : "II");
+                TiffEntry resolution = new TiffEntry { multi_values = new byte[8] };
+                float dpi = 0;
+                Assert.True(resolution.ModifyMultiValueRational(flags, 300));
+                Assert.True(resolution.GetRational(ref dpi, flags));
+                Assert.Equal(300f, dpi);
             }
         }
 

@@ -53,26 +53,38 @@ namespace PDFFilter.Tests
             }
         }
 
-        // little-endian TIFF, one 1x1 strip a page
-        internal static void Tiff(string path, int pages)
+        // uncompressed TIFF in either byte order: a page holds an ImageDescription and one 1x1 strip whose offset and length are SHORTs
+        internal static void Tiff(string path, int pages, bool bigEndian = false)
         {
             using (BinaryWriter w = new BinaryWriter(File.Create(path)))
             {
-                w.Write(new byte[] { (byte)'I', (byte)'I', 42, 0 });
-                w.Write(8u);
-                for (uint p = 0, ifd = 8; p < pages; p++, ifd += 70)
+                Action<uint, int> put = (value, size) =>
                 {
-                    uint[,] entries = { { 0x100, 3, 1 }, { 0x101, 3, 1 }, { 0x106, 3, 1 }, { 0x111, 4, ifd + 66 }, { 0x117, 4, 1 } };
-                    w.Write((ushort)5);
-                    for (int e = 0; e < 5; e++)
+                    byte[] b = BitConverter.GetBytes(value);
+                    if (bigEndian)
                     {
-                        w.Write((ushort)entries[e, 0]);
-                        w.Write((ushort)entries[e, 1]);
-                        w.Write(1u);
-                        w.Write(entries[e, 2]);
+                        Array.Reverse(b, 0, size);
                     }
-                    w.Write(p + 1 < pages ? ifd + 70 : 0u);
-                    w.Write(0u);
+                    w.Write(b, 0, size);
+                };
+                w.Write(Encoding.ASCII.GetBytes(bigEndian ? "MM" : "II"));
+                put(42, 2);
+                put(8, 4);
+                for (uint p = 0, ifd = 8; p < pages; p++, ifd += 86)
+                {
+                    uint[,] entries = { { 0x100, 3, 1, 1 }, { 0x101, 3, 1, 1 }, { 0x106, 3, 1, 1 }, { 0x10E, 2, 7, ifd + 78 }, { 0x111, 3, 1, ifd + 85 }, { 0x117, 3, 1, 1 } };
+                    put(6, 2);
+                    for (int e = 0; e < 6; e++)
+                    {
+                        put(entries[e, 0], 2);
+                        put(entries[e, 1], 2);
+                        put(entries[e, 2], 4);
+                        put(entries[e, 3], entries[e, 1] == 3 ? 2 : 4);
+                        put(0, entries[e, 1] == 3 ? 2 : 0);
+                    }
+                    put(p + 1 < pages ? ifd + 86 : 0u, 4);
+                    w.Write(Encoding.ASCII.GetBytes("Sample\0"));
+                    w.Write((byte)0xAB);
                 }
             }
         }
