@@ -4,6 +4,9 @@ using System.Text;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 
+// Mono may fail to load iTextSharp when two tests first call it at once ("Method has zero rva"), so the tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace PDFFilter.Tests
 {
     // Test files made at run time: PDFs written with iTextSharp, and a small uncompressed TIFF.
