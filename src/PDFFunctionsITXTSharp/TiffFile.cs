@@ -60,8 +60,8 @@ namespace PDFFunctionsITXTSharp
         //zczytuje strone, tagi i strips
         private uint ReadPage(uint firstIFD)
         {
-            ushort IFDendryCount = 0;
-            if (TiffUInt16((int)firstIFD, ref IFDendryCount) == false)
+            ushort IFDentryCount = 0;
+            if (TiffUInt16((int)firstIFD, ref IFDentryCount) == false)
                 return 0;
 
             TiffPage output = new TiffPage();
@@ -72,7 +72,7 @@ namespace PDFFunctionsITXTSharp
             firstIFD += 2;//dwa byty
 
             //kazdy tag i typ i count i wartosc to 12 bajtow
-            for (int i = 0; i < IFDendryCount; i++, firstIFD += 12)
+            for (int i = 0; i < IFDentryCount; i++, firstIFD += 12)
             {
                 uint pos = firstIFD;
                 TiffEntry en = new TiffEntry();
@@ -83,7 +83,7 @@ namespace PDFFunctionsITXTSharp
                 if (TiffObject((int)pos + 8, en.count, en.type, ref en.valOffset.val, ref isOffset) == false) continue;
 
                 uint offset = 0;
-                en.valOffset.ValUIn32(ref offset);
+                en.valOffset.ValUInt32(ref offset);
 
                 if (isOffset == true)
                 {
@@ -187,10 +187,10 @@ namespace PDFFunctionsITXTSharp
             else//jedn pasek
             {
                 uint startAdr = 0;
-                enOffset.valOffset.ValUIn32(ref startAdr);
+                enOffset.valOffset.ValUInt32(ref startAdr);
 
                 uint length = 0;
-                enLength.valOffset.ValUIn32(ref length);
+                enLength.valOffset.ValUInt32(ref length);
 
                 byte[] stripTab=null;
                 bool ok = TiffBytes((int)startAdr, ref stripTab, length, 1);
@@ -453,7 +453,7 @@ namespace PDFFunctionsITXTSharp
 
         #region różne typy odczytu dla uints, ints i uinst16
 
-        //odczytuje UIn32
+        //odczytuje UInt32
         private bool TiffUInt32(int pos, ref UInt32 val)
         {
             byte[] bytes = new byte[4];
@@ -588,11 +588,11 @@ namespace PDFFunctionsITXTSharp
                 return false;
             }
 
-            UInt16 numTags = 0;
-            if (TiffUInt16(2, ref numTags) == false)
+            UInt16 magicNumber = 0;
+            if (TiffUInt16(2, ref magicNumber) == false)
                 return false;
 
-            if (numTags != 42)
+            if (magicNumber != 42)
             {
                 return false;
             }

@@ -155,7 +155,7 @@ namespace PDFFunctionsITXTSharp
             tag.tag = 0x0106;
             tag.type = 3;
             tag.count = 1;
-            tag.description = "PhotometricInterpretation)";
+            tag.description = "PhotometricInterpretation";
             tag.value = new MyObject((Int16)1);
             needed_tags.Add(tag);
 
@@ -248,7 +248,7 @@ namespace PDFFunctionsITXTSharp
             val = pval;
         }
         //zamienia przechowywana wartosc na UInt32
-        public bool ValUIn32(ref UInt32 ui32Val)
+        public bool ValUInt32(ref UInt32 ui32Val)
         {
             TypeCode type = Type.GetTypeCode(val.GetType());
 
