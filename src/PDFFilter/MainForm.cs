@@ -25,10 +25,10 @@ namespace PDFFilter
                 textBoxInput.Text = (string)rk.GetValue("input-folder", "");
                 textBoxOutput.Text = (string)rk.GetValue("output-folder", "");
                 comboBoxAction.SelectedIndex = (int)rk.GetValue("action", 0);
-                string posi = (string)rk.GetValue("position", "");
-                if (posi.Length > 0)
+                string position = (string)rk.GetValue("position", "");
+                if (position.Length > 0)
                 {
-                    string[] p = posi.Split(' ');
+                    string[] p = position.Split(' ');
                     if (p.Length == 2)
                     {
                         int x = 0; int y = 0;
@@ -91,18 +91,18 @@ namespace PDFFilter
         }
         private void EnableStart()
         {
-            string ff = textBoxInput.Text.Trim();
-            string oo = textBoxOutput.Text.Trim();
+            string inputFolder = textBoxInput.Text.Trim();
+            string outputFolder = textBoxOutput.Text.Trim();
             bool ok = false;
-            if (ff.Length > 0 && oo.Length > 0 && Directory.Exists(ff) && Directory.Exists(oo))
+            if (inputFolder.Length > 0 && outputFolder.Length > 0 && Directory.Exists(inputFolder) && Directory.Exists(outputFolder))
             {
                 ok = true;
             }
             buttonMeta.Enabled = ok;
             if (checkBoxProt.Checked)
             {
-                string pp = textBoxProt.Text;
-                if (pp.Length == 0 || !Directory.Exists(pp))
+                string protFolder = textBoxProt.Text;
+                if (protFolder.Length == 0 || !Directory.Exists(protFolder))
                 {
                     ok = false;
                 }
@@ -242,14 +242,14 @@ namespace PDFFilter
             {
                 for (int i = 0; i < metaFiles.Count; i++)
                 {
-                    int g = 98 * i / metaFiles.Count + 3;
-                    if (g > 100)
+                    int progress = 98 * i / metaFiles.Count + 3;
+                    if (progress > 100)
                     {
-                        g = 100;
+                        progress = 100;
                     }
-                    if (p != g)
+                    if (p != progress)
                     {
-                        p = g;
+                        p = progress;
                         ta.bw.ReportProgress(p);
                     }
                     if (!inMeta)
@@ -258,32 +258,32 @@ namespace PDFFilter
                     }
                     try
                     {
-                        string u = "";
+                        string value = "";
                         using (PdfInfo pi = PdfInfo.Open(metaFiles[i]))
                         {
                             if (ta.creator)
                             {
-                                u = pi.Creator;
+                                value = pi.Creator;
                             }
                             else
                             {
-                                u = pi.Producer;
+                                value = pi.Producer;
                             }
                         }
-                        if (u.Length > 0)
+                        if (value.Length > 0)
                         {
-                            bool a = true;
+                            bool isNew = true;
                             foreach (string v in metadata)
                             {
-                                if (v.ToLower() == u.ToLower())
+                                if (v.ToLower() == value.ToLower())
                                 {
-                                    a = false;
+                                    isNew = false;
                                     break;
                                 }
                             }
-                            if (a)
+                            if (isNew)
                             {
-                                metadata.Add(u);
+                                metadata.Add(value);
                             }
                         }
                     }
@@ -310,14 +310,14 @@ namespace PDFFilter
             {
                 for (int i = 0; i < files.Count; i++)
                 {
-                    int g = 98 * i / files.Count + 3;
-                    if (g > 100)
+                    int progress = 98 * i / files.Count + 3;
+                    if (progress > 100)
                     {
-                        g = 100;
+                        progress = 100;
                     }
-                    if (p != g)
+                    if (p != progress)
                     {
-                        p = g;
+                        p = progress;
                         ta.bw.ReportProgress(p);
                     }
                     if (!inWork)
@@ -354,24 +354,24 @@ namespace PDFFilter
                             }
                             else
                             {
-                                string u = "";
+                                string value = "";
                                 using (PdfInfo pi = PdfInfo.Open(f))
                                 {
                                     if (ta.creator)
                                     {
-                                        u = pi.Creator;
+                                        value = pi.Creator;
                                     }
                                     else
                                     {
-                                        u = pi.Producer;
+                                        value = pi.Producer;
                                     }
                                 }
-                                if (u.Length > 0)
+                                if (value.Length > 0)
                                 {
                                     bool contains = false;
                                     foreach (string v in metadata)
                                     {
-                                        if (v.ToLower() == u.ToLower())
+                                        if (v.ToLower() == value.ToLower())
                                         {
                                             contains = true;
                                             break;
@@ -410,9 +410,9 @@ namespace PDFFilter
                             }
                             if (ta.action == 2)
                             {
-                                for (int g2 = 1; g2 < 1000; g2++)
+                                for (int counter = 1; counter < 1000; counter++)
                                 {
-                                    s = Path.GetDirectoryName(o) + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(o) + g2.ToString("000") + Path.GetExtension(o);
+                                    s = Path.GetDirectoryName(o) + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(o) + counter.ToString("000") + Path.GetExtension(o);
                                     if (!File.Exists(s))
                                     {
                                         o = s; break;
