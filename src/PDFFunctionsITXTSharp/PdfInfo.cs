@@ -218,7 +218,6 @@ namespace PDFFunctionsITXTSharp
                     PdfLL.PdfPage[] pages = reader.GetPages();
                     if (pages != null)
                     {
-                        int i = 0;
                         foreach (PdfLL.PdfPage page in pages)
                         {
                             string text = "";
@@ -231,7 +230,6 @@ namespace PDFFunctionsITXTSharp
                                 if (text.Length > 0)
                                     return true;
                             }
-                            i++;
 
                         }
                     }

@@ -200,8 +200,7 @@ namespace PDFFunctionsITXTSharp
                 }
             }
 
-            int stripsCount = page.strips.Count;
-            if (stripsCount == 0) return false;
+            if (page.strips.Count == 0) return false;
            
 
             return true;
@@ -219,12 +218,10 @@ namespace PDFFunctionsITXTSharp
             if (TiffUInt32(4, ref firstIFDoffset) == false) return;
 
             uint result = 0;
-            int i = 0;
             do
             {
                 result = ReadPage(firstIFDoffset);
                 firstIFDoffset = result;
-                i++;
 
             } while (result != 0);
 
@@ -271,8 +268,7 @@ namespace PDFFunctionsITXTSharp
             if (type == 5 || type == 10)
                 length = count * 8;
 
-            bool ok = tiffFile.CanRead;
-            if (ok == false)
+            if (tiffFile.CanRead == false)
             {
                 return false;
             }
@@ -302,8 +298,7 @@ namespace PDFFunctionsITXTSharp
 
             uint val2 = 0;
 
-            bool ok = tiffFile.CanRead;
-            if (ok == false)
+            if (tiffFile.CanRead == false)
             {
                 isOffset = false;
                 return false;
@@ -320,14 +315,14 @@ namespace PDFFunctionsITXTSharp
                 return false;
             }
 
-            if (flags[0] == (byte)'I')
+            if (flags[0] == 'I')
             {
                 val2 = bytes[3];
                 val2 = (val2 << 8) + bytes[2];
                 val2 = (val2 << 8) + bytes[1];
                 val2 = (val2 << 8) + bytes[0];
             }
-            else if (flags[0] == (byte)'M')
+            else if (flags[0] == 'M')
             {
 
                 val2 = bytes[0];
@@ -340,7 +335,7 @@ namespace PDFFunctionsITXTSharp
             {
                 if (count == 1)
                 {
-                    val = (Byte)(flags[0] == (byte)'M' ? val2 >> 24 : val2);
+                    val = (Byte)(flags[0] == 'M' ? val2 >> 24 : val2);
                     isOffset = false;
                 }
                 else
@@ -358,7 +353,7 @@ namespace PDFFunctionsITXTSharp
             {
                 if (count == 1)
                 {
-                    val = (UInt16)(flags[0] == (byte)'M' ? val2 >> 16 : val2);
+                    val = (UInt16)(flags[0] == 'M' ? val2 >> 16 : val2);
                     isOffset = false;
                 }
                 else
@@ -384,7 +379,7 @@ namespace PDFFunctionsITXTSharp
             {
                 if (count == 1)
                 {
-                    val = (Char)(flags[0] == (byte)'M' ? val2 >> 24 : val2);
+                    val = (Char)(flags[0] == 'M' ? val2 >> 24 : val2);
                     isOffset = false;
                 }
                 else
@@ -397,7 +392,7 @@ namespace PDFFunctionsITXTSharp
             {
                 if (count == 1)
                 {
-                    val = (Int16)(flags[0] == (byte)'M' ? val2 >> 16 : val2);
+                    val = (Int16)(flags[0] == 'M' ? val2 >> 16 : val2);
                     isOffset = false;
                 }
                 else
@@ -458,8 +453,7 @@ namespace PDFFunctionsITXTSharp
         {
             byte[] bytes = new byte[4];
 
-            bool ok = tiffFile.CanRead;
-            if (ok == false)
+            if (tiffFile.CanRead == false)
             {
                 return false;
             }
@@ -476,14 +470,14 @@ namespace PDFFunctionsITXTSharp
             {
                 return false;
             }
-                if (flags[0] == (byte)'I')
+                if (flags[0] == 'I')
                 {
                     val = bytes[3];
                     val = (val<<8) + bytes[2];
                     val = (val << 8) + bytes[1];
                     val = (val << 8) + bytes[0];
                 }
-                else if (flags[0] == (byte)'M')
+                else if (flags[0] == 'M')
                 {
 
                     val = bytes[0];
@@ -499,8 +493,7 @@ namespace PDFFunctionsITXTSharp
         {
             byte[] bytes = new byte[2];
 
-            bool ok = tiffFile.CanRead;
-            if (ok == false)
+            if (tiffFile.CanRead == false)
                 return false;
 
             if (tiffFile.Position != pos)
@@ -517,12 +510,12 @@ namespace PDFFunctionsITXTSharp
                 return false;
             }
 
-                if (flags[0] == (byte)'I')
+                if (flags[0] == 'I')
                 {
                     val = bytes[1];
                     val = (Int16)((val << 8) + bytes[0]);
                 }
-                else if (flags[0] == (byte)'M')
+                else if (flags[0] == 'M')
                 {
                     val = bytes[0];
                     val = (Int16)((val << 8) + bytes[1]);
@@ -535,8 +528,7 @@ namespace PDFFunctionsITXTSharp
         {
             byte[] bytes = new byte[2];
 
-            bool ok = tiffFile.CanRead;
-            if (ok == false)
+            if (tiffFile.CanRead == false)
                 return false;
 
 
@@ -554,12 +546,12 @@ namespace PDFFunctionsITXTSharp
                 return false;
             }
 
-                if (flags[0] == (byte)'I')
+                if (flags[0] == 'I')
                 {
                     val = bytes[1];
                     val = (UInt16)((val << 8) + bytes[0]);
                 }
-                else if (flags[0] == (byte)'M')
+                else if (flags[0] == 'M')
                 {
                     val = bytes[0];
                     val = (UInt16)((val << 8) + bytes[1]);
@@ -583,7 +575,7 @@ namespace PDFFunctionsITXTSharp
             flags[0] = bytesFiles[0];
             flags[1] = bytesFiles[1];
 
-            if (!((flags[0] == (byte)'I') && (flags[1] == (byte)'I') || (flags[0] == (byte)'M') && (flags[1] == (byte)'M')))
+            if (!((flags[0] == 'I') && (flags[1] == 'I') || (flags[0] == 'M') && (flags[1] == 'M')))
             {
                 return false;
             }

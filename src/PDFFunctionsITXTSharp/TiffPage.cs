@@ -70,16 +70,14 @@ namespace PDFFunctionsITXTSharp
 
         internal TiffEntry Entry(ushort tag)
         {
-            TiffEntry retEn = null;
             foreach (TiffEntry en in entries)
             {
                 if (en.tag == tag)
                 {
-                    retEn = en;
-                    return retEn;
+                    return en;
                 }
             }
-            return retEn;
+            return null;
         }
     }
 
