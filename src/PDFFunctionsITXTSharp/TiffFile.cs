@@ -58,10 +58,10 @@ namespace PDFFunctionsITXTSharp
   
 
         //zczytuje strone, tagi i strips
-        private uint ReadPage(uint firstIFD)
+        private uint ReadPage(uint IFDoffset)
         {
             ushort IFDentryCount = 0;
-            if (TiffUInt16((int)firstIFD, ref IFDentryCount) == false)
+            if (TiffUInt16((int)IFDoffset, ref IFDentryCount) == false)
                 return 0;
 
             TiffPage output = new TiffPage();
@@ -69,12 +69,12 @@ namespace PDFFunctionsITXTSharp
             //dodaj do potrzebnych
             output.neededTags.FillNeeded();
 
-            firstIFD += 2;//dwa byty
+            IFDoffset += 2;//dwa byty
 
             //kazdy tag i typ i count i wartosc to 12 bajtow
-            for (int i = 0; i < IFDentryCount; i++, firstIFD += 12)
+            for (int i = 0; i < IFDentryCount; i++, IFDoffset += 12)
             {
-                uint pos = firstIFD;
+                uint pos = IFDoffset;
                 TiffEntry en = new TiffEntry();
                 if (TiffUInt16((int)pos, ref en.tag) == false) continue;
                 if (TiffUInt16((int)pos + 2, ref en.type) == false) continue;
@@ -100,7 +100,7 @@ namespace PDFFunctionsITXTSharp
 
             //odczytaj nastepny 
             uint nextIFD = 0;
-            if (TiffUInt32((int)firstIFD, ref nextIFD) == false)
+            if (TiffUInt32((int)IFDoffset, ref nextIFD) == false)
                 return 0;
 
             return nextIFD;
